@@ -57,17 +57,17 @@ namespace Jam.Bootstrap
         }
 
         /// <summary>
-        /// Throws KeyNotFoundException for an id that has no description. Unloading runs before
-        /// _Loading is set, so a request made during the unload starts a second load at once.
+        /// Throws KeyNotFoundException for an id that has no description. _Loading is set before
+        /// the unload, so a request made during the unload is kept as pending.
         /// </summary>
         internal async Task LoadSceneAsync(EScene scene)
         {
+            _Loading = true;
             Log("Unloading.", _ActiveHandle);
             await UnloadSceneInternalAsync(_ActiveHandle);
             Log("Unload Complete.", _ActiveHandle);
             _ActiveHandle = null;
 
-            _Loading = true;
             // Reloading the same id first unloads it, then loads it again from the same handle.
             _ActiveHandle = _Scenes[scene];
 

@@ -88,7 +88,7 @@ namespace Jam.Game
         [ContextMenu("EnableFor2s")]
         private void EnableFor2s()
         {
-            EnableFor(20f);
+            EnableFor(2f);
         }
 
         private void HandleCollision(IDamageable collider)

@@ -22,9 +22,8 @@ namespace Jam.Game
 
         public override GameObject GetGameObject()
         {
-            // Difficulty is clamped to the prefab array length, so one chance list per prefab
-            // index is needed.
-            var difficulty = System.Math.Clamp(_GameDifficulty.CurrentDifficulty, 0, _GameObjects.Length - 1);
+            // Difficulty is clamped to the chance lists, one per difficulty level.
+            var difficulty = System.Math.Clamp(_GameDifficulty.CurrentDifficulty, 0, _RandomizationChances.Count - 1);
             var chances = _RandomizationChances[difficulty];
             var totalWeight = 0;
             foreach (var chance in chances.Chances)

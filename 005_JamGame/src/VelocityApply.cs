@@ -1,3 +1,4 @@
+using Jam.Enumerators;
 using Jam.Events;
 using Jam.Events.JEvent;
 using Unity.Mathematics;

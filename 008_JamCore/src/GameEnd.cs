@@ -1,0 +1,9 @@
+namespace Jam.Events.JEvent
+{
+    /// <summary>
+    /// The match is over.
+    /// </summary>
+    public class GameEnd : IEventContext
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Jam.Events
+{
+    /// <summary>
+    /// Marker for the events that EventAPI carries.
+    /// </summary>
+    public interface IEventContext
+    {
+    }
+}

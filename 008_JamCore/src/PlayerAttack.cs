@@ -1,0 +1,9 @@
+namespace Jam.Events.JEvent
+{
+    /// <summary>
+    /// The attack input was performed.
+    /// </summary>
+    public class PlayerAttack : IEventContext
+    {
+    }
+}
