@@ -26,9 +26,9 @@ namespace UnityEngine.InputSystem
     {
         private readonly List<InputAction> _Actions = new List<InputAction>();
 
-        public InputActionMap(string name) => this.name = name;
-
-        public string name { get; }
+        public InputActionMap(string name)
+        {
+        }
 
         public bool enabled { get; private set; }
 
@@ -61,14 +61,10 @@ namespace UnityEngine.InputSystem
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
-            this.name = name;
-            this.type = type;
             _Binding = binding;
             s_All.Add(this);
         }
 
-        public string name { get; }
-        public InputActionType type { get; }
         public bool enabled { get; private set; }
 
         public event Action<CallbackContext> started;

@@ -15,8 +15,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; }
 
-        public bool isLoaded { get; internal set; } = true;
-
         public GameObject[] GetRootGameObjects() =>
             Engine.s_Objects.Where(go => go.transform.parent == null && go._Scene == this).ToArray();
     }

@@ -71,11 +71,7 @@ namespace UnityEngine
             set => localPosition = _Parent == null ? value : value - _Parent.position;
         }
 
-        public Transform parent
-        {
-            get => _Parent;
-            set => SetParent(value);
-        }
+        public Transform parent => _Parent;
 
         public Transform root => _Parent == null ? this : _Parent.root;
 

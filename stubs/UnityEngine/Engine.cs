@@ -171,7 +171,6 @@ namespace UnityEngine
         internal static void CloseScene(Scene scene)
         {
             scene.GetRootGameObjects().ToList().ForEach(DestroyNow);
-            scene.isLoaded = false;
             s_Scenes.Remove(scene);
             if (s_Active == scene)
             {

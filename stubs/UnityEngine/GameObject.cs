@@ -23,10 +23,6 @@ namespace UnityEngine
 
         public Scene scene => transform.root.gameObject._Scene;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -44,11 +44,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            T instance = (T)Activator.CreateInstance(typeof(T), true);
-            instance.name = typeof(T).Name;
-            return instance;
-        }
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 }
