@@ -218,6 +218,19 @@ namespace Jam.Tests
         }
 
         [Fact]
+        public void HandlerDisconnectedWhileAnEventRunsIsSkipped()
+        {
+            Play.Start();
+            List<string> calls = new List<string>();
+            System.Action<IEventContext> second = context => calls.Add("second");
+            EventAPI.Connect<GameEnd>(context => { calls.Add("first"); EventAPI.Disconnect<GameEnd>(second); });
+            EventAPI.Connect<GameEnd>(second);
+            EventAPI.Emit(new GameEnd());
+            EventAPI.Emit(new PlayerAttack());
+            Assert.Equal(new[] { "first" }, calls);
+        }
+
+        [Fact]
         public void StressClampsAndEndsTheGameOnlyAtMax()
         {
             Play.Start();

@@ -6,7 +6,6 @@ namespace Unity.Behavior
 {
     public enum Status
     {
-        Uninitialized,
         Running,
         Success,
         Failure

@@ -18,8 +18,6 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0f, 0f);
 
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
