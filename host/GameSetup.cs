@@ -42,8 +42,8 @@ namespace Jam.Host
         public readonly GameObject MusicSource;
         public readonly GameObject SlapCheck;
         public readonly GameObject CoughCheck;
-        public readonly GameObject Masked;
-        public readonly GameObject Tough;
+        public readonly GameObject EnemyA;
+        public readonly GameObject EnemyB;
 
         public readonly Dictionary<string, Button> Buttons = new Dictionary<string, Button>();
         public MultipleViewPopup Popup;
@@ -72,9 +72,9 @@ namespace Jam.Host
             Slap.Set("_MaskDmg", 1f).Set("_HpDmg", 1f).Set("_Cooldown", 0.5f).Set("_Collider", SlapCheck.GetComponent<CollisionCheck>()).Set("_CollisionDuration", 0.2f);
             Cough.Set("_MaskDmg", 0.5f).Set("_HpDmg", 0.5f).Set("_Cooldown", 1.5f).Set("_Collider", CoughCheck.GetComponent<CollisionCheck>()).Set("_CollisionDuration", 0.2f);
 
-            Masked = EnemyPrefab("Masked");
-            Tough = EnemyPrefab("Tough");
-            Enemies.Set("_GameDifficulty", Difficulty).Set("_GameObjects", new[] { Masked, Tough }).Set("_RandomizationChances", new List<RandomizationChances>
+            EnemyA = EnemyPrefab("EnemyA");
+            EnemyB = EnemyPrefab("EnemyB");
+            Enemies.Set("_GameDifficulty", Difficulty).Set("_GameObjects", new[] { EnemyA, EnemyB }).Set("_RandomizationChances", new List<RandomizationChances>
             {
                 new RandomizationChances { Chances = new List<int> { 3, 1 } },
                 new RandomizationChances { Chances = new List<int> { 1, 1 } },

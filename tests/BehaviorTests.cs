@@ -13,7 +13,7 @@ namespace Jam.Tests
         public void NodesCompareDistanceFleeAndPickATaggedTarget()
         {
             GameSetup game = Play.Gameplay();
-            Enemy enemy = Object.Instantiate(game.Masked, new Vector3(3f, 0f, 4f), Quaternion.identity).GetComponentInChildren<Enemy>();
+            Enemy enemy = Object.Instantiate(game.EnemyA, new Vector3(3f, 0f, 4f), Quaternion.identity).GetComponentInChildren<Enemy>();
 
             DistanceCondition condition = new DistanceCondition
             {
@@ -52,7 +52,7 @@ namespace Jam.Tests
         public void NodesFailWithoutPlayerOrTaggedObject()
         {
             GameSetup game = Play.Gameplay();
-            Enemy enemy = Object.Instantiate(game.Masked, Vector3.zero, Quaternion.identity).GetComponentInChildren<Enemy>();
+            Enemy enemy = Object.Instantiate(game.EnemyA, Vector3.zero, Quaternion.identity).GetComponentInChildren<Enemy>();
             DistanceCondition condition = new DistanceCondition
             {
                 Self = new BlackboardVariable<Enemy>(enemy),

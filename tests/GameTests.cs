@@ -17,7 +17,7 @@ namespace Jam.Tests
     public class GameTests
     {
         private static GameObject Enemy(GameSetup game, float x, float z = 0f) =>
-            Object.Instantiate(game.Masked, new Vector3(x, 0f, z), Quaternion.identity);
+            Object.Instantiate(game.EnemyA, new Vector3(x, 0f, z), Quaternion.identity);
 
         private static EAction[] Actions(List<JActionEvent> events, GameObject character) =>
             events.Where(e => e.gameObject == character && e.action != EAction.Move).Select(e => e.action).ToArray();
@@ -193,9 +193,9 @@ namespace Jam.Tests
                 new RandomizationChances { Chances = new List<int> { 1, 0 } },
                 new RandomizationChances { Chances = new List<int> { 0, 1 } },
             });
-            Assert.Same(game.Masked, game.Enemies.GetGameObject());
+            Assert.Same(game.EnemyA, game.Enemies.GetGameObject());
             game.Difficulty.CurrentDifficulty = 5;
-            Assert.Same(game.Tough, game.Enemies.GetGameObject());
+            Assert.Same(game.EnemyB, game.Enemies.GetGameObject());
         }
 
         [Fact]
