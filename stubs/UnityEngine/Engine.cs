@@ -535,7 +535,7 @@ namespace UnityEngine
                 owner = Engine.Field(owner.GetType(), names[i]).GetValue(owner);
             }
             FieldInfo field = Engine.Field(owner.GetType(), names[names.Length - 1]);
-            field.SetValue(owner, value != null && field.FieldType.IsPrimitive ? Convert.ChangeType(value, field.FieldType) : value);
+            field.SetValue(owner, value);
             return target;
         }
     }
