@@ -33,7 +33,7 @@ namespace Jam.Tests
             };
             VelocityApply velocity = enemy.GetComponent<VelocityApply>();
             Assert.Equal(Status.Running, flee.Start());
-            Assert.Equal(Status.Success, flee.Update());
+            Assert.Equal(Status.Running, flee.Update());
             Assert.Equal(new Vector3(0.6f, 0f, 0.8f).ToString(), Play.Get<Vector3>(velocity, "_Velocity").ToString());
             flee.End();
             Assert.Equal(0f, Play.Get<Vector3>(velocity, "_Velocity").magnitude);

@@ -225,6 +225,7 @@ namespace Jam.Tests
             System.Action<IEventContext> second = context => calls.Add("second");
             EventAPI.Connect<GameEnd>(context => { calls.Add("first"); EventAPI.Disconnect<GameEnd>(second); });
             EventAPI.Connect<GameEnd>(second);
+            Engine.Step();
             EventAPI.Emit(new GameEnd());
             EventAPI.Emit(new PlayerAttack());
             Assert.Equal(new[] { "first" }, calls);
@@ -260,7 +261,7 @@ namespace Jam.Tests
         [Fact]
         public void ProgressConvertsToHorizontalScale()
         {
-            Play.Start();
+            Play.Menu();
             float progress = 0.25f;
             Assert.True(ConverterGroups.TryConvert(ref progress, out StyleScale scale));
             Assert.Equal(new Vector3(0.25f, 1f, 1f).ToString(), scale.value.value.ToString());

@@ -59,6 +59,14 @@ namespace Jam.Tests
             game.Popup.OpenPopup();
             Engine.Run(0.2f);
             Assert.False(game.Popup.IsOpen());
+
+            game.Popup.OpenPopup();
+            game.Popup.gameObject.SetActive(false);
+            Engine.Step();
+            game.Popup.gameObject.SetActive(true);
+            game.Popup.OpenPopup();
+            Engine.Run(0.2f);
+            Assert.Equal(1f, Play.Get<CanvasGroup>(game.Popup, "canvasGroup").alpha);
         }
 
         [Fact]

@@ -34,8 +34,8 @@ public partial class FleeAction : Action
         
         Enemy.Value.SetVelocity(moveDirection.normalized);
         
-        // Returns Success after one update, so fleeing lasts one tick per node run.
-        return Status.Success;
+        // Keeps running, so the enemy flees until the graph ends the node.
+        return Status.Running;
     }
 
     /// <summary>

@@ -12,10 +12,10 @@ namespace Jam.Bootstrap
         {
 #if UNITY_EDITOR
             Debug.Assert(reference != null, $"Invalid Scene Reference: {reference}.");
-            Debug.Assert(reference.OperationHandle.IsValid() == false, $"Scene Reference Already Initialized: {reference}.");
+            Debug.Assert(reference == null || reference.OperationHandle.IsValid() == false, $"Scene Reference Already Initialized: {reference}.");
             if (reference == null || reference.OperationHandle.IsValid() || reference.RuntimeKeyIsValid() == false)
             {
-                Debug.LogError($"Invalid Scene reference. Reference={reference}.", reference.editorAsset);
+                Debug.LogError($"Invalid Scene reference. Reference={reference}.", reference?.editorAsset);
                 return false;
             }
 #endif

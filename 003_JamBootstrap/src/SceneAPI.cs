@@ -10,10 +10,10 @@ namespace Jam.Bootstrap
         private static EScene? _PendingScene;
 
         /// <summary>
-        /// Runs on play start so static state from an earlier play session is not reused when
-        /// domain reload is off.
+        /// Runs on play start, before the first scene wakes, so static state from an earlier play
+        /// session is not reused when domain reload is off.
         /// </summary>
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.SubsystemRegistration)]
         public static void Cleanup()
         {
             _Loader = null;

@@ -12,10 +12,10 @@ namespace Jam.Config
         public static GlobalConfig Global => s_GlobalConfig;
 
         /// <summary>
-        /// Runs on each load, so a value from an earlier play session never survives when domain
-        /// reload is off.
+        /// Runs on each load, before the first scene wakes, so a value from an earlier play session
+        /// never survives when domain reload is off.
         /// </summary>
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.SubsystemRegistration)]
         public static void Initialize()
         {
             s_GlobalConfig = null;

@@ -40,8 +40,10 @@ namespace Jam.UI
 
         private void OnEnable()
         {
-            // Starts hidden and non-blocking whenever enabled, so the popup only appears through
-            // OpenPopup.
+            // Starts closed, hidden and non-blocking whenever enabled, so the popup only appears
+            // through OpenPopup, also after it was disabled while open or mid-animation.
+            isAnimating = false;
+            isOpen = false;
             MakeVisible(false);
 
             if (background)

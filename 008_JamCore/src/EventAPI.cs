@@ -12,10 +12,10 @@ namespace Jam.Events
         private static readonly Dictionary<Type, List<Action<IEventContext>>> s_Handlers = new Dictionary<Type, List<Action<IEventContext>>>();
 
         /// <summary>
-        /// Runs on play start so handlers from an earlier play session are not kept when domain
-        /// reload is off.
+        /// Runs on play start, before the first scene wakes, so handlers from an earlier play
+        /// session are not kept when domain reload is off.
         /// </summary>
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.SubsystemRegistration)]
         public static void Cleanup()
         {
             s_Handlers.Clear();

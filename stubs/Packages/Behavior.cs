@@ -1,5 +1,5 @@
 // Stand-in for Unity's Behavior package, written from this project's calls; not Unity's code.
-// A graph agent's part is played by calling a node's Start, Update and End.
+// A graph agent's part is played by calling a node's Start, Update and End (an abort).
 using System;
 
 namespace Unity.Behavior
@@ -21,11 +21,23 @@ namespace Unity.Behavior
         {
         }
 
-        public Status Start() => OnStart();
+        public Status Start() => Ended(OnStart());
 
-        public Status Update() => OnUpdate();
+        public Status Update() => Ended(OnUpdate());
 
         public void End() => OnEnd();
+
+        /// <summary>
+        /// As the graph agent does, a node that succeeds or fails ends in the same tick.
+        /// </summary>
+        private Status Ended(Status status)
+        {
+            if (status != Status.Running)
+            {
+                OnEnd();
+            }
+            return status;
+        }
     }
 
     public abstract class Action : Node

@@ -48,11 +48,25 @@ namespace UnityEngine
         public int order { get; set; }
     }
 
+    public enum RuntimeInitializeLoadType
+    {
+        AfterSceneLoad,
+        SubsystemRegistration
+    }
+
     /// <summary>
-    /// Engine.Start runs these static methods once, at the start of a play session.
+    /// These static methods run once a play session: SubsystemRegistration in Engine.Start, the
+    /// default AfterSceneLoad after the first scene's Awake and OnEnable, before any Start.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
+        public RuntimeInitializeOnLoadMethodAttribute()
+        {
+        }
+
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) => this.loadType = loadType;
+
+        public RuntimeInitializeLoadType loadType { get; }
     }
 }

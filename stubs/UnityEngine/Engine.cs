@@ -33,10 +33,12 @@ namespace UnityEngine
         private static readonly HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly SynchronizationContext s_Context = new FrameContext();
+        private static Action s_AfterSceneLoad;
 
         /// <summary>
         /// A new play session: everything from the last one is dropped, the main-thread context is
-        /// set and the game's [RuntimeInitializeOnLoadMethod] methods run.
+        /// set and the game's [RuntimeInitializeOnLoadMethod] methods run, the AfterSceneLoad ones
+        /// at the first frame, once the first scene is awake.
         /// </summary>
         public static void Start(Assembly game)
         {
@@ -57,9 +59,15 @@ namespace UnityEngine
             Time.time = 0f;
             AudioListener.volume = 1f;
             SynchronizationContext.SetSynchronizationContext(s_Context);
+            s_AfterSceneLoad = null;
             foreach (MethodInfo method in game.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
             {
-                if (method.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute)))
+                RuntimeInitializeLoadType? loadType = method.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType;
+                if (loadType == RuntimeInitializeLoadType.AfterSceneLoad)
+                {
+                    s_AfterSceneLoad += () => method.Invoke(null, null);
+                }
+                else if (loadType.HasValue)
                 {
                     method.Invoke(null, null);
                 }
@@ -73,6 +81,8 @@ namespace UnityEngine
         public static void Step()
         {
             SynchronizationContext.SetSynchronizationContext(s_Context);
+            s_AfterSceneLoad?.Invoke();
+            s_AfterSceneLoad = null;
             s_Frame++;
             Time.time += Time.deltaTime;
             foreach ((int frame, Action complete) operation in s_Operations.Where(op => op.frame < s_Frame).ToArray())
