@@ -47,14 +47,14 @@ namespace Jam.Game
 
         private void OnTriggerEnter(Collider collider)
         {
-            var containsDamagableObj = collider.gameObject.GetComponentInChildren<IDamageable>();
-            if (containsDamagableObj == null)
+            var damageable = collider.gameObject.GetComponentInChildren<IDamageable>();
+            if (damageable == null)
             {
                 return;
             }
 
             // This stops a second collider of the same object from registering it twice.
-            if (_AlreadyRegistered.Contains(containsDamagableObj))
+            if (_AlreadyRegistered.Contains(damageable))
             {
                 return;
             }
@@ -63,18 +63,18 @@ namespace Jam.Game
             // A destroyed object gets no exit event, so the destroy callback removes it instead.
             onDestroyCallback.Value += Dispose;
 
-            _AlreadyRegistered.Add(containsDamagableObj);
+            _AlreadyRegistered.Add(damageable);
 
             if (enabled)
             {
-                HandleCollision(containsDamagableObj);
+                HandleCollision(damageable);
             }
         }
 
         private void OnTriggerExit(Collider collider)
         {
-            var containsDamagableObj = collider.gameObject.GetComponentInChildren<IDamageable>();
-            if (containsDamagableObj == null)
+            var damageable = collider.gameObject.GetComponentInChildren<IDamageable>();
+            if (damageable == null)
             {
                 return;
             }
@@ -82,7 +82,7 @@ namespace Jam.Game
             var onDestroyCallback = collider.GetComponent<OnDestroyCallback>();
             onDestroyCallback.Value -= Dispose;
 
-            _AlreadyRegistered.Remove(containsDamagableObj);
+            _AlreadyRegistered.Remove(damageable);
         }
 
         [ContextMenu("EnableFor2s")]
@@ -91,10 +91,10 @@ namespace Jam.Game
             EnableFor(2f);
         }
 
-        private void HandleCollision(IDamageable collider)
+        private void HandleCollision(IDamageable damageable)
         {
-            Debug.Log($"Test::Handle Collider:{collider}");
-            OnCollision?.Invoke(collider);
+            Debug.Log($"Test::Handle Collider:{damageable}");
+            OnCollision?.Invoke(damageable);
         }
 
         private void Dispose(GameObject obj)
