@@ -170,8 +170,7 @@ namespace Jam.Bootstrap
             List<TComponent> all = new List<TComponent>();
             foreach (GameObject go in source)
             {
-                TComponent[] comps = go.GetComponentsInChildren<TComponent>();
-                all.AddRange(comps);
+                all.AddRange(go.GetComponentsInChildren<TComponent>());
             }
 
             return all.ToArray();

@@ -39,8 +39,7 @@ namespace Jam.Game
 
         private void ResetTimer()
         {
-            var time = UnityEngine.Random.Range(_MinSpawnInterval, _MaxSpawnInterval);
-            _SpawnTimer = time;
+            _SpawnTimer = UnityEngine.Random.Range(_MinSpawnInterval, _MaxSpawnInterval);
         }
         private void SpawnMultiple()
         {

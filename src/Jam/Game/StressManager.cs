@@ -45,9 +45,7 @@ namespace Jam.Game
             if (context.action != EAction.KILL) return;
             var enemy = context.gameObject.GetComponentInChildren<Enemy>(true);
 
-            EnemySO config = enemy.Config;
-
-            _StressData.Add(-config.stressDecrease);
+            _StressData.Add(-enemy.Config.stressDecrease);
         }
 
     }
