@@ -11,7 +11,7 @@ using UnityEngine.UIElements;
 namespace Jam.Host
 {
     /// <summary>
-    /// The start: does the engine's part for one game session, from the bootstrap scene through a
+    /// Entry point: does the engine's part for one game session, from the bootstrap scene through a
     /// match back to the menu.
     /// </summary>
     public static class Program
